@@ -155,7 +155,7 @@ namespace Elmevia.PinPad
 
         void updateMasterKey(Hashtable inputParameters);
 
-        std.NativeBuffer* versiondll(std.NativeBuffer* p0);
+        std.NativeBuffer* versiondll(std.NativeBuffer* resultado);
     }
 
     public abstract class PinPadVerifone : PinPadGenerica

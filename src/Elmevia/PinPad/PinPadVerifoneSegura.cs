@@ -67,22 +67,22 @@ namespace Elmevia.PinPad {
         }
 
         /// <summary>
-        /// p0 is the return slot for the native string: it is started empty, as NativeBuffer.CopyFrom
-        /// starts one, and gets the text that API.getVersion gives; the caller frees it with
-        /// NativeBuffer.Release.
+        /// resultado is the return slot for the native string: it is started empty, as
+        /// NativeBuffer.CopyFrom starts one, and gets the text that API.getVersion gives; the caller
+        /// frees it with NativeBuffer.Release.
         /// </summary>
-        public unsafe std.NativeBuffer* versiondll(std.NativeBuffer* p0) {
-            byte* raw = (byte*)p0;
+        public unsafe std.NativeBuffer* versiondll(std.NativeBuffer* resultado) {
+            byte* raw = (byte*)resultado;
             *(int*)(raw + 16) = 0;
             *(int*)(raw + 20) = 0;
-            NativeModule.TidyString(p0, false, 0u);
+            NativeModule.TidyString(resultado, false, 0u);
             Hashtable version = new Hashtable();
             API.getVersion(version);
             byte[] texto = Encoding.ASCII.GetBytes((string)version["version"]);
             fixed (byte* caracteres = texto) {
-                NativeModule.AssignString(p0, caracteres, (uint)texto.Length);
+                NativeModule.AssignString(resultado, caracteres, (uint)texto.Length);
             }
-            return p0;
+            return resultado;
         }
     }
 
